@@ -1,0 +1,242 @@
+using System;
+using System.IO;
+
+namespace MeldaNor.Base
+{
+    /// <summary>
+    /// Reads a whole PCM or float wave file into memory as doubles, one row per sample frame and
+    /// one column per channel.
+    /// </summary>
+    public class AlviriaReadWav
+    {
+        #region property
+
+        public bool IsFileValid = false;
+        public bool IsFileValidWav = false;
+
+        public int SamplingFrequency = 0;
+        public int BitDepth = 0;
+        public int NumberChannels = 0;
+        public int NumberSamples = 0;
+
+        /// <summary>
+        /// File Information (Private Property)
+        /// </summary>
+        private string mFileName = "";
+        private double[,] mWavData = new double[0, 0];
+        #endregion property
+        #region function
+
+
+        /// <summary>
+        /// Read WAV file
+        /// </summary>
+        /// <param name="fileName">Wav filename</param>
+        public AlviriaReadWav(string fileName)
+        {
+            //Check f it is valid            
+            mFileName = fileName;
+            // A missing file is not returned early; File.Open then throws, and the catch leaves
+            // both flags false.
+            if (!File.Exists(mFileName))
+            {
+                IsFileValid = false;
+                IsFileValidWav = false;
+            }
+
+            //Read WAV
+            try
+            {
+                using (FileStream fs = File.Open(mFileName, FileMode.Open))
+                using (BinaryReader reader = new BinaryReader(fs))
+                {
+                    //Wav Format
+                    int ChunkID = reader.ReadInt32();
+                    int ChunkSize = reader.ReadInt32();
+                    int Format = reader.ReadInt32();
+
+                    int Subchunk1ID = reader.ReadInt32();
+                    int Subchunk1Size = reader.ReadInt32();
+
+                    int AudioFormat = reader.ReadInt16();
+                    int NumChannels = reader.ReadInt16();
+                    NumberChannels = NumChannels;
+
+                    int SampleRate = reader.ReadInt32();
+                    SamplingFrequency = SampleRate;
+                    int ByteRate = reader.ReadInt32();
+
+                    int BlockAlign = reader.ReadInt16();
+                    int BitsPerSample = reader.ReadInt16();
+                    BitDepth = BitsPerSample;
+
+                    // Assumes the "fmt " chunk is immediately followed by "data", with only an
+                    // optional extension-size field for an 18-byte fmt chunk; any other chunk in
+                    // between is read as sample data.
+                    if (Subchunk1Size == 18)
+                    {
+                        int NumExtraParam = reader.ReadInt16();
+                        reader.ReadBytes(NumExtraParam);
+                    }
+
+                    int NumValue;
+                    int Subchunk2ID = reader.ReadInt32();
+                    NumValue = reader.ReadInt32();
+
+                    // For 16-bit stereo and a 4000-byte data chunk: 2 bytes per sample, 4000/(2*2)
+                    // = 1000 frames.
+                    int BytesPerSample = (int)Math.Ceiling(BitsPerSample / 8.0);
+                    NumberSamples = NumValue / (BytesPerSample * NumChannels);
+                    mWavData = new double[NumberSamples, NumChannels];
+
+                    int nValue = 0;
+                    // Integer samples are scaled to about -1..1; for 16 bits the divisor is 32768,
+                    // so -32768 becomes -1.0.
+                    double dbFullScale = Math.Pow(2, BitsPerSample - 1);
+                    // 8-bit wave data is unsigned with silence at 128, so it is re-centred before
+                    // scaling; the other widths are signed.
+                    double nMidVal = (BitsPerSample == 8) ? 128 : 0;
+
+                    for (int i = 0; i < NumberSamples; i++)
+                    {
+                        for (int j = 0; j < NumChannels; j++)
+                        {
+                            switch (BitsPerSample)
+                            {
+                                case 8: //unsigned 8-bit integer
+                                    nValue = (byte)reader.ReadByte();
+                                    mWavData[i, j] = (((int)nValue) - nMidVal) / dbFullScale;
+                                    break;
+                                case 16: // signed 16-bit integer
+                                    nValue = (short)reader.ReadInt16();
+                                    mWavData[i, j] = (nValue - nMidVal) / dbFullScale;
+                                    break;
+                                case 24: //signed 24-bit integer
+                                    byte[] int24Bytes = reader.ReadBytes(3);
+                                    // The three bytes fill the top of a 32-bit int so its sign
+                                    // comes from the 24-bit value, giving the sample multiplied by
+                                    // 256.
+                                    byte[] int32Bytes = { 0x00, int24Bytes[0], int24Bytes[1], int24Bytes[2] };
+                                    nValue = (int)BitConverter.ToInt32(int32Bytes, 0);
+                                    mWavData[i, j] = (((int)nValue) - nMidVal) / dbFullScale;
+                                    break;
+                                case 32: //32-bit floating point
+                                    // 32- and 64-bit samples are read as floats and kept unscaled.
+                                    mWavData[i, j] = reader.ReadSingle();
+                                    break;
+                                case 64: //64-bit floating point
+                                    mWavData[i, j] = (double)reader.ReadDouble();
+                                    break;
+                                default:
+                                    // This is overwritten by the flags set after the loop, so an
+                                    // unsupported width still ends up marked valid with all-zero
+                                    // data.
+                                    IsFileValidWav = false;
+                                    break;
+                            }
+                        }
+                    }
+                }
+                // Reached only if every read succeeded; a header or data shorter than expected
+                // throws and lands in the catch.
+                IsFileValid = true;
+                IsFileValidWav = true;
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.Message);
+                IsFileValid = false;
+                IsFileValidWav = false;
+            }
+        }
+
+        /// <summary>
+        /// Return double array of selected channel
+        /// </summary>
+        /// <param name="cChannel">Selected channel r:right; otherwise, left </param>
+        public double[] GetArrayDouble(char cChannel)
+        {
+            if (!IsFileValid || !IsFileValidWav) return new double[0];
+
+
+            //Get wav
+            int nChannel = 0;
+
+            //Select Channel
+            if (NumberChannels > 1 && cChannel.Equals('r'))
+            {
+                nChannel = 1;
+            }
+
+            if (NumberChannels > 1 && cChannel.Equals('m'))
+            {
+                // 'm' copies only channels 0 and 1, so extra channels in a file with more than two
+                // are dropped.
+                double[] temp = new double[NumberSamples * 2];
+
+                for (int i = 0; i < NumberSamples; i++)
+                {
+                    temp[i * 2 + 0] = mWavData[i, 0];
+                    temp[i * 2 + 1] = mWavData[i, 1];
+                }
+
+                return temp;
+            }
+
+
+            //Delivery Data
+            double[] data = new double[NumberSamples];
+            for (int i = 0; i < NumberSamples; i++)
+            {
+                data[i] = mWavData[i, nChannel];
+            }
+            return data;
+        }
+
+
+        /// <summary>
+        /// Scales the in-memory samples in place; fadeType 0 ramps up from the start, any other
+        /// value ramps down to the end. Only later reads see the change.
+        /// </summary>
+        public void ApplyEnvelope(double milliseconds, int fadeType)
+        {
+            if (!IsFileValid || !IsFileValidWav) return;
+            // Ramp length in samples; 10 ms at 44100 Hz gives 441. It is not limited to the sample
+            // count, so a ramp longer than the data goes out of range.
+            int n = (int)(milliseconds * SamplingFrequency / 1000);
+            int nValue = mWavData.GetLength(0);
+
+
+            if (fadeType == 0)
+            {
+                for (int i = 0; i < n; i++)
+                {
+                    // Rises linearly from 0 at the first sample to (n-1)/n, so the gain reaches
+                    // full only after the ramp.
+                    double scalar = (double)i / n;
+                    for (int j = 0; j < NumberChannels; j++)
+                    {
+                        mWavData[i, j] = mWavData[i, j] * scalar;
+                    }
+                }
+            }
+            else
+            {
+                for (int i = 0; i < n; i++)
+                {
+                    int iV = nValue - 1 - i;
+                    // Equals i/(n-1) with the loop counting back from the last sample, so the last
+                    // sample gets 0 and sample n-1 from the end keeps 1; with n = 1 this divides
+                    // by zero.
+                    double scalar = ((double)iV - nValue + 1) / (1 - n);
+                    for (int j = 0; j < NumberChannels; j++)
+                    {
+                        mWavData[iV, j] = mWavData[iV, j] * scalar;
+                    }
+                }
+            }
+        }
+        #endregion function
+
+    }
+}

@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using MeldaNor.Base;
+using Xunit;
+
+namespace MeldaNor.Tests
+{
+    public class AlviriaReadWavTests
+    {
+        #region function
+        [Fact]
+        public void ReadsEachChannelOfStereoFile()
+        {
+            // Frames (16384, -8192) and (-16384, 8192), 16-bit little-endian.
+            byte[] data = { 0x00, 0x40, 0x00, 0xE0, 0x00, 0xC0, 0x00, 0x20 };
+            AlviriaReadWav reader = new AlviriaReadWav(WavFile.Write("stereo.wav", 8000, 16, 2, data));
+
+            Assert.True(reader.IsFileValid);
+            Assert.Equal(8000, reader.SamplingFrequency);
+            Assert.Equal(16, reader.BitDepth);
+            Assert.Equal(2, reader.NumberChannels);
+            Assert.Equal(2, reader.NumberSamples);
+            Assert.Equal(new[] { 0.5, -0.5 }, reader.GetArrayDouble('l'));
+            Assert.Equal(new[] { -0.25, 0.25 }, reader.GetArrayDouble('r'));
+            Assert.Equal(new[] { 0.5, -0.25, -0.5, 0.25 }, reader.GetArrayDouble('m'));
+        }
+
+        [Fact]
+        public void MissingFileIsInvalidAndEmpty()
+        {
+            AlviriaReadWav reader = new AlviriaReadWav("missing.wav");
+
+            Assert.False(reader.IsFileValid);
+            Assert.Empty(reader.GetArrayDouble('l'));
+        }
+
+        [Fact]
+        public void ReadsBackEachBitDepthWritten()
+        {
+            double[] samples = { 0.5, -0.25, 0 };
+            foreach (int bits in new[] { 8, 16, 32, 64 })
+            {
+                Assert.Equal("", new MeldaNorPlayer().MeldaNorPlayerInit((double[])samples.Clone(), 8000, bits));
+                AlviriaReadWav reader = new AlviriaReadWav("tmp_player.wav");
+
+                Assert.Equal(bits, reader.BitDepth);
+                Assert.Equal(samples, reader.GetArrayDouble('l'));
+            }
+        }
+
+        [Fact]
+        public void EnvelopeFadesInAndOut()
+        {
+            double[] ones = { 1, 1, 1, 1, 1, 1 };
+            new MeldaNorPlayer().MeldaNorPlayerInit((double[])ones.Clone(), 1000, 64);
+            AlviriaReadWav fadeIn = new AlviriaReadWav("tmp_player.wav");
+            AlviriaReadWav fadeOut = new AlviriaReadWav("tmp_player.wav");
+
+            // 4 ms at 1000 Hz is a ramp of 4 samples.
+            fadeIn.ApplyEnvelope(4, 0);
+            fadeOut.ApplyEnvelope(4, 1);
+
+            Assert.Equal(new[] { 0, 0.25, 0.5, 0.75, 1, 1 }, fadeIn.GetArrayDouble('l'));
+            Assert.Equal(new[] { 1, 1, 1, 2 / 3.0, 1 / 3.0, 0 }, fadeOut.GetArrayDouble('l'));
+        }
+        #endregion function
+    }
+}

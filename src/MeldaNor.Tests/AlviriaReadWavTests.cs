@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using MeldaNor.Base;
 using Xunit;
 
@@ -46,6 +47,18 @@ namespace MeldaNor.Tests
                 Assert.Equal(bits, reader.BitDepth);
                 Assert.Equal(samples, reader.GetArrayDouble('l'));
             }
+        }
+
+        [Fact]
+        public void ReadsAndWrites24BitSamples()
+        {
+            // 0.5 is 0x400000 and -0.25 is 0xE00000, little-endian.
+            byte[] data = { 0x00, 0x00, 0x40, 0x00, 0x00, 0xE0 };
+            AlviriaReadWav reader = new AlviriaReadWav(WavFile.Write("s24.wav", 8000, 24, 1, data));
+            Assert.Equal(new[] { 0.5, -0.25 }, reader.GetArrayDouble('l'));
+
+            Assert.Equal("", new MeldaNorPlayer().MeldaNorPlayerInit(new[] { 0.5, -0.25 }, 8000, 24));
+            Assert.Equal(data, File.ReadAllBytes("tmp_player.wav").Skip(44).ToArray());
         }
 
         [Fact]

@@ -114,10 +114,10 @@ namespace MeldaNor.Base
                                 case 24: //signed 24-bit integer
                                     byte[] int24Bytes = reader.ReadBytes(3);
                                     // The three bytes fill the top of a 32-bit int so its sign
-                                    // comes from the 24-bit value, giving the sample multiplied by
-                                    // 256.
+                                    // comes from the 24-bit value; shifting right by 8 gives the
+                                    // sample.
                                     byte[] int32Bytes = { 0x00, int24Bytes[0], int24Bytes[1], int24Bytes[2] };
-                                    nValue = (int)BitConverter.ToInt32(int32Bytes, 0);
+                                    nValue = (int)BitConverter.ToInt32(int32Bytes, 0) >> 8;
                                     mWavData[i, j] = (((int)nValue) - nMidVal) / dbFullScale;
                                     break;
                                 case 32: //32-bit floating point

@@ -125,9 +125,9 @@ namespace MeldaNor.Base
                                          // http://stackoverflow.com/questions/12537829/cast-an-int-to-3-bytes
                                          // http://stackoverflow.com/questions/29401417/selecting-merging-bytes-from-one-byte-array-to-another-in-c-sharp
                                     byte[] bytes = BitConverter.GetBytes((int)x);
+                                    writer.Write(bytes[0]);
                                     writer.Write(bytes[1]);
                                     writer.Write(bytes[2]);
-                                    writer.Write(bytes[3]);
                                     break;
                                 case 32: //32-bit floating point
                                     writer.Write((float)x);

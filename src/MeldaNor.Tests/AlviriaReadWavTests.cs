@@ -13,7 +13,9 @@ namespace MeldaNor.Tests
         {
             // Frames (16384, -8192) and (-16384, 8192), 16-bit little-endian.
             byte[] data = { 0x00, 0x40, 0x00, 0xE0, 0x00, 0xC0, 0x00, 0x20 };
-            AlviriaReadWav reader = new AlviriaReadWav(WavFile.Write("stereo.wav", 8000, 16, 2, data));
+            File.SetAttributes(WavFile.Write("stereo.wav", 8000, 16, 2, data), FileAttributes.ReadOnly);
+            AlviriaReadWav reader = new AlviriaReadWav("stereo.wav");
+            File.SetAttributes("stereo.wav", FileAttributes.Normal);
 
             Assert.True(reader.IsFileValid);
             Assert.Equal(8000, reader.SamplingFrequency);

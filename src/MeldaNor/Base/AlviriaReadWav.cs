@@ -47,7 +47,7 @@ namespace MeldaNor.Base
             //Read WAV
             try
             {
-                using (FileStream fs = File.Open(mFileName, FileMode.Open))
+                using (FileStream fs = File.Open(mFileName, FileMode.Open, FileAccess.Read))
                 using (BinaryReader reader = new BinaryReader(fs))
                 {
                     //Wav Format

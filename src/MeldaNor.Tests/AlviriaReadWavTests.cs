@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using MeldaNor.Base;
@@ -48,6 +49,25 @@ namespace MeldaNor.Tests
                 Assert.Equal(bits, reader.BitDepth);
                 Assert.Equal(samples, reader.GetArrayDouble('l'));
             }
+        }
+
+        [Fact]
+        public void ReadsExtensible32BitIntegerFileWithChunkBeforeData()
+        {
+            // 0.5 and -0.25 as 32-bit integers, little-endian.
+            List<byte> file = File.ReadAllBytes(WavFile.Write("ext.wav", 8000, 32, 1, new byte[] { 0, 0, 0, 0x40, 0, 0, 0, 0xE0 })).ToList();
+            // fmt grows to 40 bytes with format 0xFFFE; its extension names integer PCM (1), and a
+            // fact chunk comes before data.
+            file[16] = 40;
+            file[20] = 0xFE;
+            file[21] = 0xFF;
+            file.InsertRange(36, new byte[] { 22, 0, 32, 0, 4, 0, 0, 0, 1, 0, 0, 0, 0, 0, 0x10, 0, 0x80, 0, 0, 0xAA, 0, 0x38, 0x9B, 0x71 });
+            file.InsertRange(60, new byte[] { (byte)'f', (byte)'a', (byte)'c', (byte)'t', 4, 0, 0, 0, 2, 0, 0, 0 });
+            File.WriteAllBytes("ext.wav", file.ToArray());
+
+            AlviriaReadWav reader = new AlviriaReadWav("ext.wav");
+            Assert.Equal(2, reader.NumberSamples);
+            Assert.Equal(new[] { 0.5, -0.25 }, reader.GetArrayDouble('l'));
         }
 
         [Fact]

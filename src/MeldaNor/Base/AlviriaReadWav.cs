@@ -70,18 +70,27 @@ namespace MeldaNor.Base
                     int BitsPerSample = reader.ReadInt16();
                     BitDepth = BitsPerSample;
 
-                    // Assumes the "fmt " chunk is immediately followed by "data", with only an
-                    // optional extension-size field for an 18-byte fmt chunk; any other chunk in
-                    // between is read as sample data.
-                    if (Subchunk1Size == 18)
+                    // A fmt chunk longer than 16 bytes ends with an extension and its size.
+                    if (Subchunk1Size > 16)
                     {
                         int NumExtraParam = reader.ReadInt16();
-                        reader.ReadBytes(NumExtraParam);
+                        byte[] ExtraParam = reader.ReadBytes(NumExtraParam);
+                        // WAVE_FORMAT_EXTENSIBLE (0xFFFE) keeps the real format code at the start
+                        // of its sub-format GUID.
+                        if (AudioFormat == -2 && NumExtraParam >= 22) AudioFormat = BitConverter.ToInt16(ExtraParam, 6);
                     }
 
                     int NumValue;
                     int Subchunk2ID = reader.ReadInt32();
                     NumValue = reader.ReadInt32();
+                    // Chunks such as "fact" or "LIST" before "data" (0x61746164) are skipped,
+                    // with their pad byte.
+                    while (Subchunk2ID != 0x61746164)
+                    {
+                        reader.ReadBytes(NumValue + NumValue % 2);
+                        Subchunk2ID = reader.ReadInt32();
+                        NumValue = reader.ReadInt32();
+                    }
 
                     // For 16-bit stereo and a 4000-byte data chunk: 2 bytes per sample, 4000/(2*2)
                     // = 1000 frames.
@@ -120,9 +129,10 @@ namespace MeldaNor.Base
                                     nValue = (int)BitConverter.ToInt32(int32Bytes, 0) >> 8;
                                     mWavData[i, j] = (((int)nValue) - nMidVal) / dbFullScale;
                                     break;
-                                case 32: //32-bit floating point
-                                    // 32- and 64-bit samples are read as floats and kept unscaled.
-                                    mWavData[i, j] = reader.ReadSingle();
+                                case 32: //32-bit integer or floating point
+                                    // Integer PCM (format 1) is scaled like the other integers;
+                                    // 32- and 64-bit float samples are kept unscaled.
+                                    mWavData[i, j] = (AudioFormat == 1) ? reader.ReadInt32() / dbFullScale : reader.ReadSingle();
                                     break;
                                 case 64: //64-bit floating point
                                     mWavData[i, j] = (double)reader.ReadDouble();

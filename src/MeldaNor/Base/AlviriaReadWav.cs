@@ -99,6 +99,7 @@ namespace MeldaNor.Base
                     mWavData = new double[NumberSamples, NumChannels];
 
                     int nValue = 0;
+                    IsFileValidWav = true;
                     // Integer samples are scaled to about -1..1; for 16 bits the divisor is 32768,
                     // so -32768 becomes -1.0.
                     double dbFullScale = Math.Pow(2, BitsPerSample - 1);
@@ -138,9 +139,7 @@ namespace MeldaNor.Base
                                     mWavData[i, j] = (double)reader.ReadDouble();
                                     break;
                                 default:
-                                    // This is overwritten by the flags set after the loop, so an
-                                    // unsupported width still ends up marked valid with all-zero
-                                    // data.
+                                    // An unsupported width leaves the file marked as not valid WAV.
                                     IsFileValidWav = false;
                                     break;
                             }
@@ -150,7 +149,6 @@ namespace MeldaNor.Base
                 // Reached only if every read succeeded; a header or data shorter than expected
                 // throws and lands in the catch.
                 IsFileValid = true;
-                IsFileValidWav = true;
             }
             catch (Exception e)
             {

@@ -209,10 +209,11 @@ namespace MeldaNor.Base
         public void ApplyEnvelope(double milliseconds, int fadeType)
         {
             if (!IsFileValid || !IsFileValidWav) return;
-            // Ramp length in samples; 10 ms at 44100 Hz gives 441. It is not limited to the sample
-            // count, so a ramp longer than the data goes out of range.
+            // Ramp length in samples; 10 ms at 44100 Hz gives 441. A ramp longer than the data is
+            // cut to the sample count.
             int n = (int)(milliseconds * SamplingFrequency / 1000);
             int nValue = mWavData.GetLength(0);
+            if (n > nValue) n = nValue;
 
 
             if (fadeType == 0)
@@ -234,9 +235,8 @@ namespace MeldaNor.Base
                 {
                     int iV = nValue - 1 - i;
                     // Equals i/(n-1) with the loop counting back from the last sample, so the last
-                    // sample gets 0 and sample n-1 from the end keeps 1; with n = 1 this divides
-                    // by zero.
-                    double scalar = ((double)iV - nValue + 1) / (1 - n);
+                    // sample gets 0 and sample n-1 from the end keeps 1; a one-sample ramp gives 0.
+                    double scalar = ((double)iV - nValue + 1) / Math.Min(1 - n, -1);
                     for (int j = 0; j < NumberChannels; j++)
                     {
                         mWavData[iV, j] = mWavData[iV, j] * scalar;

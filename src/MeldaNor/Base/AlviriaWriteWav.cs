@@ -84,6 +84,8 @@ namespace MeldaNor.Base
                         double dataMid = (bitsPerSample == 8) ? 128 : 0;
                         double xMin = -1 * dataMax + dataMid;
                         double xMax = dataMax + dataMid - 1;
+                        // The scaled values go into a copy, so the caller's samples stay as given.
+                        wavData = (double[,])wavData.Clone();
                         for (int j = 0; j < nSamples; j++)
                         {
                             for (int k = 0; k < nChannels; k++)
@@ -101,9 +103,6 @@ namespace MeldaNor.Base
                                     msg = "Clipping occurred";
                                     Console.WriteLine("x is greater than xMax");
                                 }
-                                // The caller's array is overwritten with the scaled integer
-                                // values, so the same array cannot be written again as unit-scale
-                                // samples.
                                 wavData[j, k] = x;
                             }
                         }

@@ -27,8 +27,7 @@ namespace MeldaNor.Base
         #region Event
 
         /// <summary>
-        /// Raised from Stop, which has no null check, so a handler must be attached before Play,
-        /// Stop or any Init is called while playing.
+        /// Raised from Stop, when a handler is attached.
         /// </summary>
         public event EventHandler FinishedPlaying;
         private void TimerEventProcessor(Object myObject, EventArgs myEventArgs)
@@ -145,7 +144,7 @@ namespace MeldaNor.Base
 
             // Fires on every Stop, including the one Play and Init make before restarting, not
             // only when playback ends.
-            FinishedPlaying(this, EventArgs.Empty);
+            FinishedPlaying?.Invoke(this, EventArgs.Empty);
         }
         #endregion function
         #region dll

@@ -90,9 +90,7 @@ namespace MeldaNor.Base
             IsRecording = false;
             myTimer.Stop();
 
-            // Has no null check; a FinishedRecording handler must exist before Stop runs,
-            // including through the timer.
-            FinishedRecording(this, EventArgs.Empty);
+            FinishedRecording?.Invoke(this, EventArgs.Empty);
         }
         /// <summary>
         ///     Get recorded data

@@ -71,6 +71,17 @@ namespace MeldaNor.Tests
             Assert.Equal(1, finished);
             Assert.False(player.IsPlaying);
         }
+
+        [Fact]
+        public void StopsWithoutHandlerAndPlaysNothingEmpty()
+        {
+            MeldaNorPlayer player = new MeldaNorPlayer();
+
+            player.Stop();
+            player.MeldaNorPlayerInit(new double[0], 8000, 16);
+            player.Play();
+            Assert.False(player.IsPlaying);
+        }
         #endregion function
     }
 }

@@ -127,7 +127,13 @@ namespace MeldaNor.Base
                 // the reply does not parse, the value stays 0.
                 int.TryParse(lengthBuf.ToString(), out milliseconds);
 
-                // A zero interval makes the Timer throw, so an unparsable length surfaces here.
+                // A failed open or status, or an empty file, leaves no length to play; a zero
+                // interval would make the Timer throw.
+                if (milliseconds <= 0)
+                {
+                    Stop();
+                    return;
+                }
                 myTimer.Interval = milliseconds;
                 myTimer.Start();
             }

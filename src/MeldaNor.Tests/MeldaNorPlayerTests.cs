@@ -1,4 +1,6 @@
 using System.IO;
+using System.Threading;
+using System.Windows.Forms;
 using MeldaNor.Base;
 using Xunit;
 
@@ -60,8 +62,10 @@ namespace MeldaNor.Tests
         public void PlayThenStop()
         {
             MeldaNorPlayer player = new MeldaNorPlayer();
-            int finished = 0;
+            MeldaNorPlayer idle = new MeldaNorPlayer();
+            int finished = 0, idleFinished = 0;
             player.FinishedPlaying += (sender, e) => finished++;
+            idle.FinishedPlaying += (sender, e) => idleFinished++;
             player.MeldaNorPlayerInit(new double[800], 8000, 16);
 
             player.Play();
@@ -70,6 +74,17 @@ namespace MeldaNor.Tests
             player.Stop();
             Assert.Equal(1, finished);
             Assert.False(player.IsPlaying);
+
+            // 800 samples at 8000 Hz last 100 ms, after which the timer stops this player alone.
+            player.Play();
+            for (int i = 0; i < 200 && player.IsPlaying; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Assert.False(player.IsPlaying);
+            Assert.Equal(2, finished);
+            Assert.Equal(0, idleFinished);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using MeldaNor.Base;
 using Xunit;
 
@@ -31,6 +32,27 @@ namespace MeldaNor.Tests
             double[] data = recorder.GetData();
             Assert.NotEmpty(data);
             Assert.Equal(heard.Take(data.Length), data);
+        }
+
+        [Fact]
+        public void MaxSecondsStopsOnlyThatRecorder()
+        {
+            MeldaNorRecorder recorder = new MeldaNorRecorder();
+            MeldaNorRecorder idle = new MeldaNorRecorder();
+            int idleFinished = 0;
+            idle.FinishedRecording += (sender, e) => idleFinished++;
+            recorder.MeldaNorRecorderInit(8000);
+
+            // No FinishedRecording handler is attached to this recorder.
+            recorder.StartRecording(1);
+            for (int i = 0; i < 300 && recorder.IsRecording; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Assert.False(recorder.IsRecording);
+            Assert.Equal(0, idleFinished);
+            Assert.NotEmpty(recorder.GetData());
         }
         #endregion function
     }

@@ -17,10 +17,9 @@ namespace MeldaNor.Base
         public bool IsValid = false;
 
         /// <summary>
-        /// Static, so every instance shares one timer; each constructor adds another Tick handler,
-        /// so one tick calls Stop on every instance created.
+        /// Each instance has its own timer, so a tick stops only the player that started it.
         /// </summary>
-        private static Timer myTimer = new Timer();
+        private Timer myTimer = new Timer();
 
         #endregion proeprty
 

@@ -7,16 +7,15 @@ namespace MeldaNor.Base
 {
     /// <summary>
     /// Records from the default input through an MCI "capture" alias and saves it to
-    /// "tmp_recorded.wav"; a shared static timer enforces the maximum length.
+    /// "tmp_recorded.wav"; a timer enforces the maximum length.
     /// </summary>
     public class MeldaNorRecorder
     {
         #region function
         /// <summary>
-        /// Shared by all instances; each constructor adds a Tick handler, so one tick stops every
-        /// recorder created.
+        /// Each instance has its own timer, so a tick stops only the recorder that started it.
         /// </summary>
-        private static Timer myTimer = new Timer();
+        private Timer myTimer = new Timer();
 
         public int SamplesPerSecond;
         public int BitsPerSample = 16;

@@ -43,7 +43,7 @@ namespace MeldaNor.Tests
             double[] samples = { 0.5, -0.25, 0 };
             foreach (int bits in new[] { 8, 16, 32, 64 })
             {
-                Assert.Equal("", new MeldaNorPlayer().MeldaNorPlayerInit((double[])samples.Clone(), 8000, bits));
+                Assert.Equal("", new MeldaNorPlayer().MeldaNorPlayerInit(samples, 8000, bits));
                 AlviriaReadWav reader = new AlviriaReadWav("tmp_player.wav");
 
                 Assert.Equal(bits, reader.BitDepth);
@@ -86,7 +86,7 @@ namespace MeldaNor.Tests
         public void EnvelopeFadesInAndOut()
         {
             double[] ones = { 1, 1, 1, 1, 1, 1 };
-            new MeldaNorPlayer().MeldaNorPlayerInit((double[])ones.Clone(), 1000, 64);
+            new MeldaNorPlayer().MeldaNorPlayerInit(ones, 1000, 64);
             AlviriaReadWav fadeIn = new AlviriaReadWav("tmp_player.wav");
             AlviriaReadWav fadeOut = new AlviriaReadWav("tmp_player.wav");
 

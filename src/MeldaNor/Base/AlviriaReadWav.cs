@@ -114,11 +114,11 @@ namespace MeldaNor.Base
                             switch (BitsPerSample)
                             {
                                 case 8: //unsigned 8-bit integer
-                                    nValue = (byte)reader.ReadByte();
-                                    mWavData[i, j] = (((int)nValue) - nMidVal) / dbFullScale;
+                                    nValue = reader.ReadByte();
+                                    mWavData[i, j] = (nValue - nMidVal) / dbFullScale;
                                     break;
                                 case 16: // signed 16-bit integer
-                                    nValue = (short)reader.ReadInt16();
+                                    nValue = reader.ReadInt16();
                                     mWavData[i, j] = (nValue - nMidVal) / dbFullScale;
                                     break;
                                 case 24: //signed 24-bit integer
@@ -127,8 +127,8 @@ namespace MeldaNor.Base
                                     // comes from the 24-bit value; shifting right by 8 gives the
                                     // sample.
                                     byte[] int32Bytes = { 0x00, int24Bytes[0], int24Bytes[1], int24Bytes[2] };
-                                    nValue = (int)BitConverter.ToInt32(int32Bytes, 0) >> 8;
-                                    mWavData[i, j] = (((int)nValue) - nMidVal) / dbFullScale;
+                                    nValue = BitConverter.ToInt32(int32Bytes, 0) >> 8;
+                                    mWavData[i, j] = (nValue - nMidVal) / dbFullScale;
                                     break;
                                 case 32: //32-bit integer or floating point
                                     // Integer PCM (format 1) is scaled like the other integers;
@@ -136,7 +136,7 @@ namespace MeldaNor.Base
                                     mWavData[i, j] = (AudioFormat == 1) ? reader.ReadInt32() / dbFullScale : reader.ReadSingle();
                                     break;
                                 case 64: //64-bit floating point
-                                    mWavData[i, j] = (double)reader.ReadDouble();
+                                    mWavData[i, j] = reader.ReadDouble();
                                     break;
                                 default:
                                     // An unsupported width leaves the file marked as not valid WAV.

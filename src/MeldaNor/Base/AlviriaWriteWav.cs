@@ -67,7 +67,7 @@ namespace MeldaNor.Base
                     writer.Write("fmt ".ToCharArray());
                     writer.Write((uint)subchunk1Size);
                     // Format 1 is integer PCM, 3 is IEEE float.
-                    int audioFormat = (bitsPerSample < 32) ? 1 : 3; ;   //1-integer values, 3-floating point values
+                    int audioFormat = (bitsPerSample < 32) ? 1 : 3;   //1-integer values, 3-floating point values
                     writer.Write((ushort)audioFormat);
                     writer.Write((ushort)nChannels);
                     writer.Write((uint)fs);
@@ -132,7 +132,7 @@ namespace MeldaNor.Base
                                     writer.Write((float)x);
                                     break;
                                 case 64: //64-bit floating point
-                                    writer.Write((double)x);
+                                    writer.Write(x);
                                     break;
                             }
                         }

@@ -80,22 +80,21 @@ namespace MeldaNor.Base
                         if (AudioFormat == -2 && NumExtraParam >= 22) AudioFormat = BitConverter.ToInt16(ExtraParam, 6);
                     }
 
-                    int NumValue;
                     int Subchunk2ID = reader.ReadInt32();
-                    NumValue = reader.ReadInt32();
+                    int Subchunk2Size = reader.ReadInt32();
                     // Chunks such as "fact" or "LIST" before "data" (0x61746164) are skipped,
                     // with their pad byte.
                     while (Subchunk2ID != 0x61746164)
                     {
-                        reader.ReadBytes(NumValue + NumValue % 2);
+                        reader.ReadBytes(Subchunk2Size + Subchunk2Size % 2);
                         Subchunk2ID = reader.ReadInt32();
-                        NumValue = reader.ReadInt32();
+                        Subchunk2Size = reader.ReadInt32();
                     }
 
                     // For 16-bit stereo and a 4000-byte data chunk: 2 bytes per sample, 4000/(2*2)
                     // = 1000 frames.
                     int BytesPerSample = (int)Math.Ceiling(BitsPerSample / 8.0);
-                    NumberSamples = NumValue / (BytesPerSample * NumChannels);
+                    NumberSamples = Subchunk2Size / (BytesPerSample * NumChannels);
                     mWavData = new double[NumberSamples, NumChannels];
 
                     int nValue = 0;

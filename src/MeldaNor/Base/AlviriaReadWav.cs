@@ -211,8 +211,8 @@ namespace MeldaNor.Base
             // Ramp length in samples; 10 ms at 44100 Hz gives 441. A ramp longer than the data is
             // cut to the sample count.
             int n = (int)(milliseconds * SamplingFrequency / 1000);
-            int nValue = mWavData.GetLength(0);
-            if (n > nValue) n = nValue;
+            int nSamples = mWavData.GetLength(0);
+            if (n > nSamples) n = nSamples;
 
 
             if (fadeType == 0)
@@ -232,10 +232,10 @@ namespace MeldaNor.Base
             {
                 for (int i = 0; i < n; i++)
                 {
-                    int iV = nValue - 1 - i;
+                    int iV = nSamples - 1 - i;
                     // Equals i/(n-1) with the loop counting back from the last sample, so the last
                     // sample gets 0 and sample n-1 from the end keeps 1; a one-sample ramp gives 0.
-                    double scalar = ((double)iV - nValue + 1) / Math.Min(1 - n, -1);
+                    double scalar = ((double)iV - nSamples + 1) / Math.Min(1 - n, -1);
                     for (int j = 0; j < NumberChannels; j++)
                     {
                         mWavData[iV, j] = mWavData[iV, j] * scalar;

@@ -16,10 +16,7 @@ namespace MeldaNor.Base
             for (int i = 0; i < nVals; i++) mWavData[i, 0] = wavData[i];
 
             //write the wavdata
-            string msg = WriteWav(filename, fs, bitsPerSample, mWavData);
-
-            //return the string message
-            return msg;
+            return WriteWav(filename, fs, bitsPerSample, mWavData);
         }
         public static string WriteWav(string filename, int fs, int bitsPerSample, double[,] wavData)
         {

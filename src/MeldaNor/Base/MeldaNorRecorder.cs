@@ -96,8 +96,7 @@ namespace MeldaNor.Base
         /// </summary>
         public double[] GetData()
         {
-            string fname = "tmp_recorded.wav";
-            AlviriaReadWav reader = new AlviriaReadWav(fname);
+            AlviriaReadWav reader = new AlviriaReadWav("tmp_recorded.wav");
             // 'l' picks channel 0; this recorder always records mono.
             return reader.GetArrayDouble('l');
         }

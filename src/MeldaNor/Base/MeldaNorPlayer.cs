@@ -11,7 +11,7 @@ namespace MeldaNor.Base
     /// </summary>
     public class MeldaNorPlayer
     {
-        #region proeprty
+        #region property
         public bool IsPlaying { get; set; }
         private string Filename = "";
         public bool IsValid = false;
@@ -21,7 +21,7 @@ namespace MeldaNor.Base
         /// </summary>
         private Timer myTimer = new Timer();
 
-        #endregion proeprty
+        #endregion property
 
         #region Event
 

@@ -57,7 +57,7 @@ namespace MeldaNor.Base
         public void StartRecording(int maxSeconds)
         {
             if (IsRecording) return;
-            // set the wave libarary audio capture properties
+            // set the wave library audio capture properties
             int nAvgBytesPerSec = (BitsPerSample * Channels * SamplesPerSecond) / 8;
             int blockAlign = BitsPerSample * Channels / 8;
             string captureCommand = string.Format("set capture bitspersample {0} channels {1}", BitsPerSample, Channels);
@@ -72,7 +72,7 @@ namespace MeldaNor.Base
             mciSendString(captureCommand, null, 0, IntPtr.Zero);
             mciSendString("record capture", null, 0, IntPtr.Zero);
             IsRecording = true;
-            // // Set the timer interval  in milliseconds and start
+            // Set the timer interval in milliseconds and start
             myTimer.Interval = maxSeconds * 1000;
             myTimer.Start();
         }

@@ -8,9 +8,9 @@ namespace WindowsFormsApp1.Properties {
         private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
         
         public static Settings Default {
-	        get {
-        return defaultInstance;
-}
-	    }
+            get {
+                return defaultInstance;
+            }
+        }
     }
 }
